@@ -1,0 +1,34 @@
+using System.Collections;
+using System.Runtime.InteropServices;
+
+class ListViewItemComparer : IComparer {
+	int col;
+
+	bool reverse;
+
+	public ListViewItemComparer(int column, [MarshalAs(UnmanagedType.U1)] bool rev) {
+		reverse = rev;
+		col = column;
+	}
+
+	public ListViewItemComparer() {
+		col = 0;
+		reverse = false;
+	}
+
+	/// <summary>
+	/// Reversing the arguments rather than negating the result gives descending order with the same
+	/// string comparison.
+	/// </summary>
+	public virtual int Compare(object x, object y) {
+		int num;
+		if (!reverse) {
+			num = string.Compare(((System.Windows.Forms.ListViewItem)x).SubItems[col].Text, ((System.Windows.Forms.ListViewItem)y).SubItems[col].Text);
+		}
+		else {
+			num = string.Compare(((System.Windows.Forms.ListViewItem)y).SubItems[col].Text, ((System.Windows.Forms.ListViewItem)x).SubItems[col].Text);
+		}
+
+		return num;
+	}
+}
