@@ -31,7 +31,7 @@ public class SpkExplorerTests
 			Assert.Equal(0, Program.Main(new[] { "y.spk" }));
 			Assert.Equal(new[] { "File: x.spk", "File: y.spk" }, File.ReadAllLines(List));
 			int result = 0;
-			Assert.True(Ui.ClosesMessageBox("Already Running", () => result = Program.Main(new string[0])));
+			Assert.True(Ui.Closes("Already Running", () => result = Program.Main(new string[0])));
 			Assert.Equal(1, result);
 		}
 		File.Delete(List);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -18,25 +19,34 @@ static class Ui
 		return condition();
 	}
 
-	/// <summary>Runs the call while a timer closes the message box with this caption; true when one was shown.</summary>
-	public static bool ClosesMessageBox(string caption, Action call)
+	/// <summary>Runs the call while a timer hands each open form to the handler; true once the handler took one.</summary>
+	public static bool During(Action call, Func<Form, bool> handler)
 	{
-		bool shown = false;
+		bool handled = false;
 		Timer timer = new Timer { Interval = 200, Enabled = true };
 		timer.Tick += (sender, e) =>
 		{
-			foreach (Form form in Application.OpenForms)
+			foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
 			{
-				if (form.Text == caption)
-				{
-					shown = true;
-					form.Close();
-					return;
-				}
+				handled |= !handled && handler(form);
 			}
 		};
 		call();
 		timer.Dispose();
-		return shown;
+		return handled;
+	}
+
+	/// <summary>Runs the call while a timer closes the window whose caption starts so; true when one was shown.</summary>
+	public static bool Closes(string caption, Action call)
+	{
+		return During(call, form =>
+		{
+			if (!form.Text.StartsWith(caption))
+			{
+				return false;
+			}
+			form.Close();
+			return true;
+		});
 	}
 }

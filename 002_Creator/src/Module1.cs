@@ -78,3 +78,13 @@ partial class Module1 {
 
 	internal static string GetVersionString() => GetVersionString(1.51f, 0);
 }
+
+partial class Module1 {
+	/// <summary>
+	/// The version with two decimals, "1.51" for 1.51; a nonzero beta number follows it.
+	/// </summary>
+	internal static string GetVersionString(float version, int beta) => version.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + (beta != 0 ? " Beta " + beta : "");
+
+	[System.STAThread]
+	static int Main(string[] args) => main(args);
+}

@@ -28,6 +28,7 @@ namespace SpkExplorer
 				this.OpenFile(file);
 			}
 			this.timer1.Tick += (sender, e) => this.LoadQueued();
+			this.Disposed += (sender, e) => this.timer1.Dispose();
 		}
 
 		internal void OpenFile(string file)
