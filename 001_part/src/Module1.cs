@@ -1796,3 +1796,9 @@ internal partial class Module1
 		}
 	}
 }
+
+internal partial class Module1
+{
+	[STAThread]
+	private static int Main(string[] args) => main(args);
+}
