@@ -1603,22 +1603,23 @@ internal partial class Module1
 
 	internal unsafe static void Reset(CLcdCustomScreen* c)
 	{
-		Module1.RemovePage(*(CEzLcd**)((long)c + 28L), *(int*)((long)c + 32L) + 1);
-		Module1.RemovePage(*(CEzLcd**)((long)c + 28L), *(int*)((long)c + 32L));
+		Module1.RemovePage((CEzLcd*)(uint)(*(int*)((long)c + 28L)), *(int*)((long)c + 32L) + 1);
+		Module1.RemovePage((CEzLcd*)(uint)(*(int*)((long)c + 28L)), *(int*)((long)c + 32L));
 		Module1.Clear((Utils.WStringList*)((long)c + 20L));
 		Module1.Clear((Utils.WStringList*)((long)c + 24L));
-		SMoveObject* ptr = *(SMoveObject**)((long)c + 36L);
+		SMoveObject* ptr = (SMoveObject*)(uint)(*(int*)((long)c + 36L));
 		while (ptr != null)
 		{
 			// The next link is read before the node is freed, since it cannot be read afterwards.
-			SMoveObject* ptr2 = *(SMoveObject**)ptr;
+			// Pointers are 32-bit fields, so each is read as an int.
+			SMoveObject* ptr2 = (SMoveObject*)(uint)(*(int*)ptr);
 			Module1.delete((void*)ptr, 36U);
 			ptr = ptr2;
 		}
-		SText* ptr3 = *(SText**)((long)c + 44L);
+		SText* ptr3 = (SText*)(uint)(*(int*)((long)c + 44L));
 		while (ptr3 != null)
 		{
-			SText* ptr4 = *(SText**)ptr3;
+			SText* ptr4 = (SText*)(uint)(*(int*)ptr3);
 			Module1.Destroy((Utils.WString*)((long)ptr3 + 8L));
 			Module1.delete((void*)ptr3, 36U);
 			ptr3 = ptr4;
