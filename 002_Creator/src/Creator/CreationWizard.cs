@@ -31,6 +31,7 @@ namespace Creator
             this.Controls.Add(this.buttonBack);
             this.Controls.Add(this.buttonNext);
             this.ShowPage(new WizardPackageType(this, null));
+            this.Disposed += (sender, e) => Marshal.FreeHGlobal((IntPtr)this.Package);
         }
 
         public void EnableNext(bool e)
