@@ -12,16 +12,16 @@ internal partial class Module1
 	internal unsafe static void Load(CLCDDisplay* c, string file)
 	{
 		long time = File.Exists(file) ? File.GetLastWriteTimeUtc(file).Ticks : 0L;
-		string[] lines;
-		try
-		{
-			lines = (time == *(long*)((long)c + 36L)) ? null : ((time == 0L) ? new string[0] : File.ReadAllLines(file));
-		}
-		catch (IOException)
+		if (time == *(long*)((long)c + 36L))
 		{
 			return;
 		}
-		if (lines == null)
+		string[] lines;
+		try
+		{
+			lines = (time == 0L) ? new string[0] : File.ReadAllLines(file);
+		}
+		catch (IOException)
 		{
 			return;
 		}
