@@ -40,6 +40,9 @@ public class LauncherTests
 		Module1.main(new[] { game });
 		Assert.Equal(Folder, Output("game.out"));
 		Assert.Equal(Path.Combine(Folder, "run"), Output("run.out"));
+		Registry.CurrentUser.OpenSubKey("Software\\Welrovo\\PluginManagerSettings", true).DeleteValue("Run");
+		Assert.Equal(0, Module1.main(new[] { game }));
+		Assert.Equal(Folder, Output("game.out"));
 	}
 
 	[Fact]

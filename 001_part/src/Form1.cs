@@ -37,7 +37,7 @@ namespace GameLauncher
 				string folder = Path.GetDirectoryName(Path.GetFullPath(game));
 				this.game = Process.Start(new ProcessStartInfo(game, extra) { WorkingDirectory = folder, UseShellExecute = false });
 				this.dataFile = Path.Combine(folder, "lcddata.txt");
-				this.label1.Text = "Running " + Path.GetFileName(game) + ((run != null) ? ("\nthen " + Path.GetFileName(run)) : "");
+				this.label1.Text = "Running " + Path.GetFileName(game) + (!string.IsNullOrEmpty(run) ? ("\nthen " + Path.GetFileName(run)) : "");
 			}
 			catch (Exception e)
 			{

@@ -1456,7 +1456,7 @@ internal partial class Module1
 					return pos;
 				}
 			}
-			curPos = index;
+			curPos = pos + 1U;
 		}
 		while (!found);
 		return pos;
@@ -1556,13 +1556,14 @@ internal partial class Module1
 			if (registryKey != null)
 			{
 				text = Convert.ToString(registryKey.GetValue("Run"));
+				registryKey.Close();
 			}
 		}
 		GameLauncher.Form1 form = new GameLauncher.Form1(game, extra, text);
 		Application.Run(form);
-		// The program is started only after the launcher window closes and only if the form
-		// reports Resume.
-		if (text != null && form.Resume())
+		// The program is started only after the launcher window closes, only if there is a run
+		// path and only if the form reports Resume.
+		if (!string.IsNullOrEmpty(text) && form.Resume())
 		{
 			ProcessStartInfo el0 = new ProcessStartInfo(text);
 			FileInfo fileInfo2 = new FileInfo(text);
