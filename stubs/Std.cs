@@ -1,5 +1,5 @@
-// Stand-in for the C++ standard library's strings: std::wstring (std.co, 2-byte characters) and
-// std::string (std.cn, 1-byte) keep their characters in the object's own 16 bytes while they fit
+// Stand-in for the C++ standard library's strings: std::wstring (2-byte characters) and
+// std::string (1-byte) keep their characters in the object's own 16 bytes while they fit
 // (capacity below 8 or 16 characters), else in a heap block whose pointer is at 0; the length is
 // at 16, the capacity at 20, and a zeroed object is an empty string.
 using System;
@@ -33,7 +33,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Takes the characters up to the terminating NUL.</summary>
-	internal unsafe static void Assign(std.co* s, char* text)
+	internal unsafe static void Assign(std.wstring* s, char* text)
 	{
 		uint length = 0U;
 		while (text[length] != '\0')
@@ -43,17 +43,17 @@ internal partial class Module1
 		Buffer.MemoryCopy(text, Module1.SetLength(s, length, 2), length * 2U, length * 2U);
 	}
 
-	internal unsafe static void Assign(std.co* s, std.co* from)
+	internal unsafe static void Assign(std.wstring* s, std.wstring* from)
 	{
 		Module1.Assign(s, (char*)Module1.Data(from, 2));
 	}
 
-	internal unsafe static string _US(std.co* s)
+	internal unsafe static string _US(std.wstring* s)
 	{
 		return new string((char*)Module1.Data(s, 2), 0, *(int*)((long)s + 16L));
 	}
 
-	internal unsafe static void Destroy(std.co* s)
+	internal unsafe static void Destroy(std.wstring* s)
 	{
 		if (8U <= *(uint*)((long)s + 20L))
 		{
@@ -64,21 +64,21 @@ internal partial class Module1
 		*(int*)((long)s + 20L) = 0;
 	}
 
-	internal unsafe static void InitString(std.cn* s)
+	internal unsafe static void InitString(std.@string* s)
 	{
 		*(byte*)s = 0;
 		*(int*)((long)s + 16L) = 0;
 		*(int*)((long)s + 20L) = 15;
 	}
 
-	internal unsafe static void Assign(std.cn* s, std.cn* from)
+	internal unsafe static void Assign(std.@string* s, std.@string* from)
 	{
 		uint length = *(uint*)((long)from + 16L);
 		Buffer.MemoryCopy(Module1.Data(from, 1), Module1.SetLength(s, length, 1), length, length);
 	}
 
 	/// <summary>The index of the first ch at or after pos, or uint.MaxValue.</summary>
-	internal unsafe static uint FindChar(std.cn* s, sbyte ch, uint pos)
+	internal unsafe static uint FindChar(std.@string* s, sbyte ch, uint pos)
 	{
 		sbyte* data = (sbyte*)Module1.Data(s, 1);
 		for (uint i = pos; i < *(uint*)((long)s + 16L); i++)
@@ -92,7 +92,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Removes count characters from pos on, fewer where the string ends first.</summary>
-	internal unsafe static void Erase(std.cn* s, uint pos, uint count)
+	internal unsafe static void Erase(std.@string* s, uint pos, uint count)
 	{
 		uint length = *(uint*)((long)s + 16L);
 		count = Math.Min(count, length - pos);

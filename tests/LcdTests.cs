@@ -100,7 +100,7 @@ public unsafe class LcdTests
 	public void StringsAreSearchedTrimmedAndListed()
 	{
 		var s = (CyString*)Module1.@new(24);
-		var source = (Launcher::std.cn*)Module1.@new(24);
+		var source = (Launcher::std.@string*)Module1.@new(24);
 		"  a-b-c-B".Select((c, i) => ((byte*)source)[i] = (byte)c).ToArray();
 		*(int*)((long)source + 16L) = 9;
 		*(int*)((long)source + 20L) = 15;

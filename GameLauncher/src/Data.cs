@@ -68,13 +68,13 @@ internal partial class Module1
 				case "String":
 					if (Array.IndexOf(Module1.StringOffsets, n) >= 0)
 					{
-						Module1.Assign((std.co*)((long)d + n + 4L), text);
+						Module1.Assign((std.wstring*)((long)d + n + 4L), text);
 					}
 					break;
 				case "RaceRep":
 					if (n >= 0 && n < 12)
 					{
-						Module1.Assign((std.co*)((long)d + 500L + n * 68), text);
+						Module1.Assign((std.wstring*)((long)d + 500L + n * 68), text);
 					}
 					break;
 				case "List":
@@ -96,7 +96,7 @@ internal partial class Module1
 					if (screen != null)
 					{
 						Utils.WString wstring = default(Utils.WString);
-						Module1.Assign((std.co*)((long)(&wstring) + 4L), last);
+						Module1.Assign((std.wstring*)((long)(&wstring) + 4L), last);
 						Module1.SetText(screen, &wstring, (uint)numbers[0]);
 						Module1.Destroy(&wstring);
 					}
@@ -196,7 +196,7 @@ internal partial class Module1
 		}
 		else
 		{
-			Module1.Assign((std.co*)(o + 3), text);
+			Module1.Assign((std.wstring*)(o + 3), text);
 		}
 		*o = *(int*)((long)c + list);
 		*(int*)((long)c + list) = (int)o;
@@ -215,7 +215,7 @@ internal partial class Module1
 		Utils.WStringList* texts = (Utils.WStringList*)((long)c + 24L);
 		for (uint i = 0U; i < Module1.Count(texts); i++)
 		{
-			Module1.SetText(page, (void*)(uint)((int*)(uint)(*(int*)((long)c + 12L)))[i], (std.co*)((long)Module1.GetNode(texts, i) + 32L));
+			Module1.SetText(page, (void*)(uint)((int*)(uint)(*(int*)((long)c + 12L)))[i], (std.wstring*)((long)Module1.GetNode(texts, i) + 32L));
 		}
 		for (int* o = (int*)(uint)(*(int*)((long)c + 36L)); o != null; o = (int*)(uint)(*o))
 		{

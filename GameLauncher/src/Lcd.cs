@@ -141,11 +141,11 @@ internal partial class Module1
 		case LGObjectType.LG_SCROLLING_TEXT:
 			Module1.RemoveAllText((CLCDStreamingText*)o);
 			Module1.delete((void*)(uint)(*(int*)((long)o + 52L)));
-			Module1.Destroy((std.co*)((long)o + 92L));
+			Module1.Destroy((std.wstring*)((long)o + 92L));
 			Module1.DeleteObject((void*)(uint)(*(int*)((long)o + 140L)));
 			break;
 		case LGObjectType.LG_STATIC_TEXT:
-			Module1.Destroy((std.co*)((long)o + 52L));
+			Module1.Destroy((std.wstring*)((long)o + 52L));
 			Module1.DeleteObject((void*)(uint)(*(int*)((long)o + 76L)));
 			break;
 		case LGObjectType.LG_PROGRESS_BAR:
@@ -229,7 +229,7 @@ internal partial class Module1
 		CLCDText* box = (CLCDText*)Module1.@new(136U);
 		Module1.Initialize(box);
 		*(int*)((long)box + 76L) = *(int*)((long)c + 140L);
-		Module1.Assign((std.co*)((long)box + 52L), szText);
+		Module1.Assign((std.wstring*)((long)box + 52L), szText);
 		*(int*)((long)box + 84L) = *(int*)((long)box + 68L);
 		Module1.Show((CLCDBase*)box, 1);
 		Module1.Append((int*)((long)c + 52L), (int*)((long)c + 56L), box);
@@ -244,7 +244,7 @@ internal partial class Module1
 		for (int i = 0; i < *(int*)((long)c + 56L); i++)
 		{
 			CLCDBase* box = Module1.GetObject((CLCDCollection*)c, i);
-			Module1.Destroy((std.co*)((long)box + 52L));
+			Module1.Destroy((std.wstring*)((long)box + 52L));
 			Module1.delete((void*)box, 136U);
 		}
 		*(int*)((long)c + 56L) = 0;

@@ -75,7 +75,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static int SetText(CEzLcd* c, void* hHandle, std.co* pText)
+	internal unsafe static int SetText(CEzLcd* c, void* hHandle, std.wstring* pText)
 	{
 		uint num = (uint)(*(int*)((long)c + 708L));
 		int result;
@@ -1020,7 +1020,7 @@ internal partial class Module1
 		*(int*)((long)c + 84L) = 1;
 		// All text boxes are rebuilt from the string stored at 92.
 		Module1.RemoveAllText(c);
-		std.co* ptr = (std.co*)((long)c + 92L);
+		std.wstring* ptr = (std.wstring*)((long)c + 92L);
 		char* ptr2 = (char*)ptr;
 		int num;
 		if (8u > (uint)(*(int*)((long)ptr + 20L)))
@@ -1169,9 +1169,9 @@ internal partial class Module1
 		return *(HFONT__**)((long)c + 76L);
 	}
 
-	internal unsafe static void SetText(CLCDText* c, std.co* szText)
+	internal unsafe static void SetText(CLCDText* c, std.wstring* szText)
 	{
-		Module1.Assign((std.co*)((long)c + 52L), szText);
+		Module1.Assign((std.wstring*)((long)c + 52L), szText);
 		*(int*)((long)c + 84L) = *(int*)((long)c + 68L);
 		*(int*)((long)c + 104L) = 0;
 		*(int*)((long)c + 108L) = 0;
@@ -1180,7 +1180,7 @@ internal partial class Module1
 
 	internal unsafe static char* GetText(CLCDText* c)
 	{
-		std.co* ptr = (std.co*)((long)c + 52L);
+		std.wstring* ptr = (std.wstring*)((long)c + 52L);
 		char* ptr2 = (char*)ptr;
 		int num;
 		// A capacity below 8 means the characters sit in the object's own buffer. Otherwise the
@@ -1256,7 +1256,7 @@ internal partial class Module1
 
 	internal unsafe static char* CStr(Utils.WString* c)
 	{
-		std.co* ptr = (std.co*)((long)c + 4L);
+		std.wstring* ptr = (std.wstring*)((long)c + 4L);
 		char* ptr2 = (char*)ptr;
 		int num;
 		if (8u > (uint)(*(int*)((long)ptr + 20L)))
@@ -1337,13 +1337,13 @@ internal partial class Module1
 
 	internal unsafe static CyString* InitCyString(CyString* c)
 	{
-		Module1.InitString((std.cn*)c);
+		Module1.InitString((std.@string*)c);
 		return c;
 	}
 
-	internal unsafe static CyString* Assign(CyString* c, std.cn* str)
+	internal unsafe static CyString* Assign(CyString* c, std.@string* str)
 	{
-		Module1.Assign((std.cn*)c, str);
+		Module1.Assign((std.@string*)c, str);
 		return c;
 	}
 
@@ -1383,9 +1383,9 @@ internal partial class Module1
 		return true;
 	}
 
-	internal unsafe static std.cn* GetString(CyString* c)
+	internal unsafe static std.@string* GetString(CyString* c)
 	{
-		return (std.cn*)c;
+		return (std.@string*)c;
 	}
 
 	internal unsafe static sbyte* CStr(CyString* c)
@@ -1433,7 +1433,7 @@ internal partial class Module1
 		do
 		{
 			found = true;
-			pos = Module1.FindChar((std.cn*)c, *token, curPos);
+			pos = Module1.FindChar((std.@string*)c, *token, curPos);
 			if (pos == uint.MaxValue)
 			{
 				// If no match is found, the result is the string length rather than uint.MaxValue.
@@ -1471,13 +1471,13 @@ internal partial class Module1
 		{
 			num += 1U;
 		}
-		Module1.Erase((std.cn*)c, 0U, num);
+		Module1.Erase((std.@string*)c, 0U, num);
 		return c;
 	}
 
 	internal unsafe static string _US(Utils.WString* str)
 	{
-		std.co* ptr = (std.co*)((long)str + 4L);
+		std.wstring* ptr = (std.wstring*)((long)str + 4L);
 		char* ptr2 = (char*)ptr;
 		int num;
 		if (8U > (uint)(*(int*)((long)ptr + 20L)))

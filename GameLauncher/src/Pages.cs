@@ -141,7 +141,7 @@ internal partial class Module1
 
 	internal unsafe static int SetText(CEzLcdPage* c, void* hHandle, char* pText)
 	{
-		std.co text = default(std.co);
+		std.wstring text = default(std.wstring);
 		Module1.Assign(&text, pText);
 		int result = Module1.SetText(c, hHandle, &text);
 		Module1.Destroy(&text);
@@ -151,14 +151,14 @@ internal partial class Module1
 	/// <summary>
 	/// A streaming text starts again only when its text changes. An unknown handle changes nothing.
 	/// </summary>
-	internal unsafe static int SetText(CEzLcdPage* c, void* hHandle, std.co* pText)
+	internal unsafe static int SetText(CEzLcdPage* c, void* hHandle, std.wstring* pText)
 	{
 		CLCDBase* o = Module1.GetPageObject(c, hHandle);
 		if (o != null && Module1.GetObjectType(o) == LGObjectType.LG_SCROLLING_TEXT)
 		{
-			if (Module1._US((std.co*)((long)o + 92L)) != Module1._US(pText))
+			if (Module1._US((std.wstring*)((long)o + 92L)) != Module1._US(pText))
 			{
-				Module1.Assign((std.co*)((long)o + 92L), pText);
+				Module1.Assign((std.wstring*)((long)o + 92L), pText);
 				Module1.ResetUpdate((CLCDStreamingText*)o);
 			}
 		}

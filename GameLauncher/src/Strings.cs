@@ -2,12 +2,12 @@ internal partial class Module1
 {
 	internal unsafe static void Assign(Utils.WString* c, Utils.WString* str)
 	{
-		Module1.Assign((std.co*)((long)c + 4L), (std.co*)((long)str + 4L));
+		Module1.Assign((std.wstring*)((long)c + 4L), (std.wstring*)((long)str + 4L));
 	}
 
 	internal unsafe static void Destroy(Utils.WString* c)
 	{
-		Module1.Destroy((std.co*)((long)c + 4L));
+		Module1.Destroy((std.wstring*)((long)c + 4L));
 	}
 
 	internal unsafe static uint Count(Utils.WStringList* c)
@@ -41,7 +41,7 @@ internal partial class Module1
 			last = (int*)(uint)(*last);
 		}
 		Utils.WStringNode* node = (Utils.WStringNode*)Module1.@new(56U);
-		Module1.Assign((std.co*)((long)node + 32L), text);
+		Module1.Assign((std.wstring*)((long)node + 32L), text);
 		*last = (int)node;
 		return (Utils.WString*)((long)node + 28L);
 	}

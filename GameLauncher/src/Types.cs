@@ -57,9 +57,9 @@ internal enum LGProgressBarType { LG_FILLED, LG_CURSOR }
 namespace std
 {
 	// std::wstring: eight inline chars or a pointer at 0, length 16, capacity 20.
-	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct co { }
+	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct wstring { }
 	// std::string: the same with 16 inline bytes.
-	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct cn { }
+	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct @string { }
 }
 
 namespace Utils
