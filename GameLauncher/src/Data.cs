@@ -33,11 +33,11 @@ internal partial class Module1
 		HashSet<long> seen = new HashSet<long>();
 		foreach (string line in lines)
 		{
-			int num = line.IndexOf('=');
-			string key = (num < 0) ? "" : line.Substring(0, num);
+			int separator = line.IndexOf('=');
+			string key = (separator < 0) ? "" : line.Substring(0, separator);
 			string name = key.TrimEnd("0123456789".ToCharArray());
 			int n = int.TryParse(key.Substring(name.Length), out int number) ? number : -1;
-			string value = line.Substring(num + 1);
+			string value = line.Substring(separator + 1);
 			string[] parts = value.Split(new char[] { ',' }, (name == "Move") ? 6 : ((name == "Place") ? 4 : 2));
 			int[] numbers = Array.ConvertAll(parts, part => int.TryParse(part, out int i) ? i : 0);
 			fixed (char* text = value, last = parts[parts.Length - 1])

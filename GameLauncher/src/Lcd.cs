@@ -199,23 +199,23 @@ internal partial class Module1
 	internal unsafe static void OnDraw(CLCDProgressBar* c, CLCDGfx* rGfx)
 	{
 		HDC__* hdc = Module1.GetHdc(rGfx);
-		int num = *(int*)((long)c + 4L);
-		int num2 = *(int*)((long)c + 8L);
-		int num3 = (int)Module1.Scalef(c, (float)(*(int*)((long)c + 52L)), (float)(*(int*)((long)c + 56L)), 0f, (float)num, Module1.GetPos(c));
+		int width = *(int*)((long)c + 4L);
+		int height = *(int*)((long)c + 8L);
+		int pos = (int)Module1.Scalef(c, *(int*)((long)c + 52L), *(int*)((long)c + 56L), 0f, width, Module1.GetPos(c));
 		void* pen = Module1.SelectObject(hdc, (void*)(uint)(*(int*)((long)c + 72L)));
 		void* brush = Module1.SelectObject(hdc, (void*)(uint)(*(int*)((long)c + 68L)));
 		Module1.MoveToEx(hdc, 0, 0, null);
-		Module1.LineTo(hdc, num - 1, 0);
-		Module1.LineTo(hdc, num - 1, num2 - 1);
-		Module1.LineTo(hdc, 0, num2 - 1);
+		Module1.LineTo(hdc, width - 1, 0);
+		Module1.LineTo(hdc, width - 1, height - 1);
+		Module1.LineTo(hdc, 0, height - 1);
 		Module1.LineTo(hdc, 0, 0);
 		if (*(int*)((long)c + 64L) == 0)
 		{
-			Module1.PatBlt(hdc, 0, 0, num3, num2, 15728673U);
+			Module1.PatBlt(hdc, 0, 0, pos, height, 15728673U);
 		}
 		else
 		{
-			Module1.PatBlt(hdc, num3 - 1, 0, 2, num2, 15728673U);
+			Module1.PatBlt(hdc, pos - 1, 0, 2, height, 15728673U);
 		}
 		Module1.SelectObject(hdc, brush);
 		Module1.SelectObject(hdc, pen);
@@ -259,25 +259,25 @@ internal partial class Module1
 	{
 		HDC__* hdc = Module1.GetHdc(rGfx);
 		void* font = Module1.SelectObject(hdc, (void*)(uint)(*(int*)((long)c + 140L)));
-		int num = *(int*)((long)c + 4L);
-		int num2 = 0;
+		int width = *(int*)((long)c + 4L);
+		int x = 0;
 		for (int i = 0; i < *(int*)((long)c + 56L); i++)
 		{
 			CLCDBase* box = Module1.GetObject((CLCDCollection*)c, i);
 			Module1.GetTextExtentPoint32W(hdc, Module1.GetText((CLCDText*)box), *(int*)((long)box + 84L), (tagSIZE*)((long)box + 4L));
 			*(int*)((long)box + 8L) = *(int*)((long)c + 8L);
-			*(int*)((long)box + 12L) = num2;
-			num2 += *(int*)((long)box + 4L) + 10;
+			*(int*)((long)box + 12L) = x;
+			x += *(int*)((long)box + 4L) + 10;
 			if (*(int*)((long)c + 56L) == 1)
 			{
-				if (num2 - 10 > num)
+				if (x - 10 > width)
 				{
 					Module1.AddText(c, Module1.GetText((CLCDText*)box));
 				}
 				else
 				{
-					int num3 = *(int*)((long)c + 144L);
-					*(int*)((long)box + 12L) = (num3 == 1) ? ((num + 10 - num2) / 2) : ((num3 == 2) ? (num + 10 - num2) : 0);
+					int alignment = *(int*)((long)c + 144L);
+					*(int*)((long)box + 12L) = (alignment == 1) ? ((width + 10 - x) / 2) : ((alignment == 2) ? (width + 10 - x) : 0);
 				}
 			}
 		}
@@ -289,20 +289,20 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void ApplyOrigins(CLCDStreamingText* c, int nOffset)
 	{
-		int num = int.MinValue;
+		int right = int.MinValue;
 		for (int i = 0; i < *(int*)((long)c + 56L); i++)
 		{
 			CLCDBase* box = Module1.GetObject((CLCDCollection*)c, i);
 			*(int*)((long)box + 12L) += nOffset;
-			num = Math.Max(num, *(int*)((long)box + 12L) + *(int*)((long)box + 4L));
+			right = Math.Max(right, *(int*)((long)box + 12L) + *(int*)((long)box + 4L));
 		}
 		for (int j = 0; j < *(int*)((long)c + 56L); j++)
 		{
-			CLCDBase* box2 = Module1.GetObject((CLCDCollection*)c, j);
-			if (*(int*)((long)box2 + 12L) + *(int*)((long)box2 + 4L) < 0)
+			CLCDBase* box = Module1.GetObject((CLCDCollection*)c, j);
+			if (*(int*)((long)box + 12L) + *(int*)((long)box + 4L) < 0)
 			{
-				*(int*)((long)box2 + 12L) = num + 10;
-				num += 10 + *(int*)((long)box2 + 4L);
+				*(int*)((long)box + 12L) = right + 10;
+				right += 10 + *(int*)((long)box + 4L);
 			}
 		}
 	}

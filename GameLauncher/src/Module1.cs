@@ -17,13 +17,13 @@ internal partial class Module1
 		// Zero or a negative count adds nothing. The return value is the new total page count.
 		if (0 < iNumberOfPages)
 		{
-			int num = iNumberOfPages;
+			int remaining = iNumberOfPages;
 			do
 			{
 				Module1.AddNewPage(c);
-				num--;
+				remaining--;
 			}
-			while (num > 0);
+			while (remaining > 0);
 		}
 		return *(int*)((long)c + 724L);
 	}
@@ -32,180 +32,180 @@ internal partial class Module1
 	{
 		// Page calls go to the current page at 708. With no current page, the Add calls return
 		// null and the Set calls return a failure HRESULT.
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		void* result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = null;
 		}
 		else
 		{
-			result = Module1.AddText((CEzLcdPage*)num, type, size, iAlignment, iMaxLengthPixels, iNumberOfLines);
+			result = Module1.AddText((CEzLcdPage*)page, type, size, iAlignment, iMaxLengthPixels, iNumberOfLines);
 		}
 		return result;
 	}
 
 	internal unsafe static int SetText(CEzLcd* c, void* hHandle, char* pText)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		int result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			result = Module1.SetText((CEzLcdPage*)num, hHandle, pText);
+			result = Module1.SetText((CEzLcdPage*)page, hHandle, pText);
 		}
 		return result;
 	}
 
 	internal unsafe static int SetTextScrollingSpeed(CEzLcd* c, void* hHandle, uint speed)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		int result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			result = Module1.SetTextScrollingSpeed((CEzLcdPage*)num, hHandle, speed);
+			result = Module1.SetTextScrollingSpeed((CEzLcdPage*)page, hHandle, speed);
 		}
 		return result;
 	}
 
 	internal unsafe static int SetText(CEzLcd* c, void* hHandle, std.wstring* pText)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		int result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			result = Module1.SetText((CEzLcdPage*)num, hHandle, pText);
+			result = Module1.SetText((CEzLcdPage*)page, hHandle, pText);
 		}
 		return result;
 	}
 
 	internal unsafe static void* AddIcon(CEzLcd* c, HICON__* hIcon, int iSizeX, int iSizeY)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		void* result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = null;
 		}
 		else
 		{
-			result = Module1.AddIcon((CEzLcdPage*)num, hIcon, iSizeX, iSizeY);
+			result = Module1.AddIcon((CEzLcdPage*)page, hIcon, iSizeX, iSizeY);
 		}
 		return result;
 	}
 
 	internal unsafe static void* AddProgressBar(CEzLcd* c, LGProgressBarType type)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		void* result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = null;
 		}
 		else
 		{
-			result = Module1.AddProgressBar((CEzLcdPage*)num, type);
+			result = Module1.AddProgressBar((CEzLcdPage*)page, type);
 		}
 		return result;
 	}
 
 	internal unsafe static int SetProgressBarPosition(CEzLcd* c, void* hHandle, float fPercentage)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		int result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			result = Module1.SetProgressBarPosition((CEzLcdPage*)num, hHandle, fPercentage);
+			result = Module1.SetProgressBarPosition((CEzLcdPage*)page, hHandle, fPercentage);
 		}
 		return result;
 	}
 
 	internal unsafe static int SetProgressBarSize(CEzLcd* c, void* hHandle, int iWidth, int iHeight)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		int result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			result = Module1.SetProgressBarSize((CEzLcdPage*)num, hHandle, iWidth, iHeight);
+			result = Module1.SetProgressBarSize((CEzLcdPage*)page, hHandle, iWidth, iHeight);
 		}
 		return result;
 	}
 
 	internal unsafe static void* AddBitmap(CEzLcd* c)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		void* result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = null;
 		}
 		else
 		{
-			result = Module1.AddBitmap((CEzLcdPage*)num);
+			result = Module1.AddBitmap((CEzLcdPage*)page);
 		}
 		return result;
 	}
 
 	internal unsafe static int SetBitmap(CEzLcd* c, void* hHandle, HBITMAP__* hBitmap)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		int result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			result = Module1.SetBitmap((CEzLcdPage*)num, hHandle, hBitmap);
+			result = Module1.SetBitmap((CEzLcdPage*)page, hHandle, hBitmap);
 		}
 		return result;
 	}
 
 	internal unsafe static int SetOrigin(CEzLcd* c, void* hHandle, int iOriginX, int iOriginY)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		int result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			result = Module1.SetOrigin((CEzLcdPage*)num, hHandle, iOriginX, iOriginY);
+			result = Module1.SetOrigin((CEzLcdPage*)page, hHandle, iOriginX, iOriginY);
 		}
 		return result;
 	}
 
 	internal unsafe static int SetVisible(CEzLcd* c, void* hHandle, int bVisible)
 	{
-		uint num = (uint)(*(int*)((long)c + 708L));
+		uint page = (uint)(*(int*)((long)c + 708L));
 		int result;
-		if (num == 0U)
+		if (page == 0U)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			result = Module1.SetVisible((CEzLcdPage*)num, hHandle, bVisible);
+			result = Module1.SetVisible((CEzLcdPage*)page, hHandle, bVisible);
 		}
 		return result;
 	}
@@ -302,16 +302,16 @@ internal partial class Module1
 	{
 		int result;
 		// A null bitmap fails. An unknown handle still returns success and changes nothing.
-		if (0L == (long)hBitmap)
+		if (hBitmap == null)
 		{
 			result = -2147467259;
 		}
 		else
 		{
-			CLCDBase* ptr = Module1.GetPageObject(c, hHandle);
-			if (0L != (long)ptr)
+			CLCDBase* bitmap = Module1.GetPageObject(c, hHandle);
+			if (bitmap != null)
 			{
-				Module1.SetBitmap((CLCDBitmap*)ptr, hBitmap);
+				Module1.SetBitmap((CLCDBitmap*)bitmap, hBitmap);
 				result = 0;
 			}
 			else
@@ -370,32 +370,32 @@ internal partial class Module1
 
 	internal unsafe static void OnDraw(CLCDAnimatedBitmap* c, CLCDGfx* rGfx)
 	{
-		uint num = (uint)(*(int*)((long)c + 80L));
-		if (num > 0U)
+		uint frameCount = (uint)(*(int*)((long)c + 80L));
+		if (frameCount > 0U)
 		{
 			// The source x offset is frame width times the frame index held on entry, so it is
 			// taken before the frame advances below.
-			int num2 = *(int*)((long)c + 72L) * *(int*)((long)c + 76L);
-			uint num3 = (uint)(*(int*)((long)c + 60L));
-			uint num4 = (uint)(*(int*)((long)c + 64L));
+			int sourceX = *(int*)((long)c + 72L) * *(int*)((long)c + 76L);
+			uint elapsed = (uint)(*(int*)((long)c + 60L));
+			uint rate = (uint)(*(int*)((long)c + 64L));
 			// The number of whole frames that have passed. The rate at 64 must be nonzero here. At
 			// 250 ms per frame and 600 ms elapsed, this is 2 frames with 100 ms left over.
-			uint num5 = num3 / num4;
-			if (num5 > 0U)
+			uint frames = elapsed / rate;
+			if (frames > 0U)
 			{
-				*(int*)((long)c + 76L) = (int)((num5 + (uint)(*(int*)((long)c + 76L))) % num);
-				*(int*)((long)c + 60L) = (int)(num3 % num4);
+				*(int*)((long)c + 76L) = (int)((frames + (uint)(*(int*)((long)c + 76L))) % frameCount);
+				*(int*)((long)c + 60L) = (int)(elapsed % rate);
 				*(int*)((long)c + 68L) = (int)Module1.GetTickCount();
 			}
 			if (*(int*)((long)c + 52L) != 0)
 			{
-				HDC__* hdc__ = Module1.CreateCompatibleDC(Module1.GetHdc(rGfx));
-				HBITMAP__* hbitmap__ = (HBITMAP__*)Module1.SelectObject(hdc__, (void*)(*(int*)((long)c + 52L)));
-				Module1.BitBlt(Module1.GetHdc(rGfx), 0, 0, *(int*)((long)c + 4L), *(int*)((long)c + 8L), hdc__, num2, 0, (uint)(*(int*)((long)c + 56L)));
+				HDC__* hdc = Module1.CreateCompatibleDC(Module1.GetHdc(rGfx));
+				HBITMAP__* oldBitmap = (HBITMAP__*)Module1.SelectObject(hdc, (void*)(*(int*)((long)c + 52L)));
+				Module1.BitBlt(Module1.GetHdc(rGfx), 0, 0, *(int*)((long)c + 4L), *(int*)((long)c + 8L), hdc, sourceX, 0, (uint)(*(int*)((long)c + 56L)));
 				// The memory DC's original bitmap is selected back before DeleteDC, as GDI
 				// requires for a DC you create.
-				Module1.SelectObject(hdc__, (void*)hbitmap__);
-				Module1.DeleteDC(hdc__);
+				Module1.SelectObject(hdc, (void*)oldBitmap);
+				Module1.DeleteDC(hdc);
 			}
 		}
 	}
@@ -486,7 +486,7 @@ internal partial class Module1
 
 	internal unsafe static void SetBitmap(CLCDBitmap* c, HBITMAP__* hBitmap)
 	{
-		*(int*)((long)c + 52L) = (int)((long)hBitmap);
+		*(int*)((long)c + 52L) = (int)hBitmap;
 	}
 
 	internal unsafe static void SetROP(CLCDBitmap* c, uint dwROP)
@@ -498,11 +498,11 @@ internal partial class Module1
 	{
 		if (*(int*)((long)c + 52L) != 0)
 		{
-			HDC__* hdc__ = Module1.CreateCompatibleDC(Module1.GetHdc(rGfx));
-			HBITMAP__* hbitmap__ = (HBITMAP__*)Module1.SelectObject(hdc__, (void*)(*(int*)((long)c + 52L)));
-			Module1.BitBlt(Module1.GetHdc(rGfx), 0, 0, *(int*)((long)c + 4L), *(int*)((long)c + 8L), hdc__, *(int*)((long)c + 28L), *(int*)((long)c + 32L), (uint)(*(int*)((long)c + 56L)));
-			Module1.SelectObject(hdc__, (void*)hbitmap__);
-			Module1.DeleteDC(hdc__);
+			HDC__* hdc = Module1.CreateCompatibleDC(Module1.GetHdc(rGfx));
+			HBITMAP__* oldBitmap = (HBITMAP__*)Module1.SelectObject(hdc, (void*)(*(int*)((long)c + 52L)));
+			Module1.BitBlt(Module1.GetHdc(rGfx), 0, 0, *(int*)((long)c + 4L), *(int*)((long)c + 8L), hdc, *(int*)((long)c + 28L), *(int*)((long)c + 32L), (uint)(*(int*)((long)c + 56L)));
+			Module1.SelectObject(hdc, (void*)oldBitmap);
+			Module1.DeleteDC(hdc);
 		}
 	}
 
@@ -510,30 +510,30 @@ internal partial class Module1
 	{
 		// Each handle is released and then zeroed, so calling Shutdown twice does not free
 		// anything twice.
-		uint num = (uint)(*(int*)((long)c + 12L));
-		if (0U != num)
+		uint lcdBitmap = (uint)(*(int*)((long)c + 12L));
+		if (0U != lcdBitmap)
 		{
-			Module1.delete((void*)num);
+			Module1.delete((void*)lcdBitmap);
 			*(int*)((long)c + 12L) = 0;
 		}
-		uint num2 = (uint)(*(int*)((long)c + 24L));
-		if (0U != num2)
+		uint bitmap = (uint)(*(int*)((long)c + 24L));
+		if (0U != bitmap)
 		{
-			Module1.DeleteObject((void*)num2);
+			Module1.DeleteObject((void*)bitmap);
 			*(int*)((long)c + 24L) = 0;
 			*(int*)((long)c + 32L) = 0;
 		}
 		*(int*)((long)c + 28L) = 0;
-		uint num3 = (uint)(*(int*)((long)c + 16L));
-		if (0U != num3)
+		uint bitmapInfo = (uint)(*(int*)((long)c + 16L));
+		if (0U != bitmapInfo)
 		{
-			Module1.DeleteArray((void*)num3);
+			Module1.DeleteArray((void*)bitmapInfo);
 			*(int*)((long)c + 16L) = 0;
 		}
-		uint num4 = (uint)(*(int*)((long)c + 20L));
-		if (0U != num4)
+		uint hdc = (uint)(*(int*)((long)c + 20L));
+		if (0U != hdc)
 		{
-			Module1.DeleteDC((HDC__*)num4);
+			Module1.DeleteDC((HDC__*)hdc);
 			*(int*)((long)c + 20L) = 0;
 		}
 		*(int*)((long)c + 4L) = 0;
@@ -555,43 +555,42 @@ internal partial class Module1
 
 	internal unsafe static void DrawPixel(CLCDGfx* c, int nX, int nY, byte bValue)
 	{
-		int num;
+		uint crColor;
 		if (bValue == 0)
 		{
-			num = 0;
+			crColor = 0U;
 		}
 		else
 		{
 			// Any nonzero value draws white; zero draws black.
-			num = 16777215;
+			crColor = 16777215U;
 		}
-		uint crColor = (uint)num;
 		Module1.SetPixel(*(HDC__**)((long)c + 20L), nX, nY, crColor);
 	}
 
 	internal unsafe static void DrawLine(CLCDGfx* c, int nX1, int nY1, int nX2, int nY2)
 	{
-		HPEN__* hpen__ = (HPEN__*)Module1.SelectObject(*(HDC__**)((long)c + 20L), Module1.GetStockObject(6));
+		HPEN__* oldPen = (HPEN__*)Module1.SelectObject(*(HDC__**)((long)c + 20L), Module1.GetStockObject(6));
 		Module1.MoveToEx(*(HDC__**)((long)c + 20L), nX1, nY1, null);
 		Module1.LineTo(*(HDC__**)((long)c + 20L), nX2, nY2);
-		Module1.SelectObject(*(HDC__**)((long)c + 20L), (void*)hpen__);
+		Module1.SelectObject(*(HDC__**)((long)c + 20L), (void*)oldPen);
 	}
 
 	internal unsafe static void DrawText(CLCDGfx* c, int nX, int nY, char* sText)
 	{
 		// The map and background modes are changed only for this TextOutW call and restored
 		// afterwards.
-		int num = Module1.SetMapMode(*(HDC__**)((long)c + 20L), 1);
-		int num2 = Module1.SetBkMode(*(HDC__**)((long)c + 20L), 1);
-		char* ptr = sText;
+		int oldMapMode = Module1.SetMapMode(*(HDC__**)((long)c + 20L), 1);
+		int oldBkMode = Module1.SetBkMode(*(HDC__**)((long)c + 20L), 1);
+		char* end = sText;
 		// The length is found by scanning to the terminating NUL, so sText must be NUL-terminated.
-		while (*ptr != '\0')
+		while (*end != '\0')
 		{
-			ptr++;
+			end++;
 		}
-		Module1.TextOutW(*(HDC__**)((long)c + 20L), nX, nY, sText, (int)(ptr - sText));
-		Module1.SetMapMode(*(HDC__**)((long)c + 20L), num);
-		Module1.SetBkMode(*(HDC__**)((long)c + 20L), num2);
+		Module1.TextOutW(*(HDC__**)((long)c + 20L), nX, nY, sText, (int)(end - sText));
+		Module1.SetMapMode(*(HDC__**)((long)c + 20L), oldMapMode);
+		Module1.SetBkMode(*(HDC__**)((long)c + 20L), oldBkMode);
 	}
 
 	internal unsafe static void EndDraw(CLCDGfx* c)
@@ -623,20 +622,20 @@ internal partial class Module1
 
 	internal unsafe static void SetIcon(CLCDIcon* c, HICON__* hIcon, int nWidth, int nHeight)
 	{
-		*(int*)((long)c + 52L) = (int)((long)hIcon);
+		*(int*)((long)c + 52L) = (int)hIcon;
 		*(int*)((long)c + 56L) = nWidth;
 		*(int*)((long)c + 60L) = nHeight;
 	}
 
 	internal unsafe static void OnDraw(CLCDIcon* c, CLCDGfx* rGfx)
 	{
-		int num = Module1.SetBkMode(Module1.GetHdc(rGfx), 1);
-		HICON__* hicon__ = (HICON__*)((long)(*(int*)((long)c + 52L)));
-		if (0L != (long)hicon__)
+		int oldBkMode = Module1.SetBkMode(Module1.GetHdc(rGfx), 1);
+		HICON__* icon = (HICON__*)(*(int*)((long)c + 52L));
+		if (icon != null)
 		{
-			Module1.DrawIconEx(Module1.GetHdc(rGfx), 0, 0, hicon__, *(int*)((long)c + 56L), *(int*)((long)c + 60L), 0U, null, 3U);
+			Module1.DrawIconEx(Module1.GetHdc(rGfx), 0, 0, icon, *(int*)((long)c + 56L), *(int*)((long)c + 60L), 0U, null, 3U);
 		}
-		Module1.SetBkMode(Module1.GetHdc(rGfx), num);
+		Module1.SetBkMode(Module1.GetHdc(rGfx), oldBkMode);
 	}
 
 	internal unsafe static void Shutdown(CLCDManager* c)
@@ -699,12 +698,12 @@ internal partial class Module1
 
 	internal unsafe static lgLcdBitmap160x43x1* GetLCDScreen(CLCDOutput* c)
 	{
-		uint num = (uint)(*(int*)((long)c + 108L));
+		uint screen = (uint)(*(int*)((long)c + 108L));
 		lgLcdBitmap160x43x1* result;
 		// With no active screen set, this output's own manager part supplies the bitmap.
-		if (num != 0U)
+		if (screen != 0U)
 		{
-			result = Module1.GetLCDScreen((CLCDManager*)num);
+			result = Module1.GetLCDScreen((CLCDManager*)screen);
 		}
 		else
 		{
@@ -715,11 +714,11 @@ internal partial class Module1
 
 	internal unsafe static tagBITMAPINFO* GetBitmapInfo(CLCDOutput* c)
 	{
-		uint num = (uint)(*(int*)((long)c + 108L));
+		uint screen = (uint)(*(int*)((long)c + 108L));
 		tagBITMAPINFO* result;
-		if (num != 0U)
+		if (screen != 0U)
 		{
-			result = Module1.GetBitmapInfo((CLCDManager*)num);
+			result = Module1.GetBitmapInfo((CLCDManager*)screen);
 		}
 		else
 		{
@@ -764,10 +763,10 @@ internal partial class Module1
 		// Priority 0 pushes the current bitmap at once, but only when a device is open (not -1).
 		if (0U == priority)
 		{
-			int num = *(int*)((long)c + 128L);
-			if (-1 != num)
+			int device = *(int*)((long)c + 128L);
+			if (-1 != device)
 			{
-				Module1.lgLcdUpdateBitmap(num, (lgLcdBitmapHeader*)Module1.GetLCDScreen((CLCDManager*)c), 0U);
+				Module1.lgLcdUpdateBitmap(device, (lgLcdBitmapHeader*)Module1.GetLCDScreen((CLCDManager*)c), 0U);
 			}
 		}
 	}
@@ -785,22 +784,22 @@ internal partial class Module1
 
 	internal unsafe static void OnClosingDevice(CLCDOutput* c, int hDevice)
 	{
-		int num = *(int*)((long)c + 128L);
+		int device = *(int*)((long)c + 128L);
 		// -1 marks a closed device handle, so closing twice is harmless.
-		if (-1 != num)
+		if (-1 != device)
 		{
-			Module1.lgLcdClose(num);
+			Module1.lgLcdClose(device);
 			*(int*)((long)c + 128L) = -1;
 		}
 	}
 
 	internal unsafe static void OnDisconnecting(CLCDOutput* c, int hConnection)
 	{
-		int num = *(int*)((long)c + 124L);
+		int connection = *(int*)((long)c + 124L);
 		// -1 marks no connection, so disconnecting twice is harmless.
-		if (-1 != num)
+		if (-1 != connection)
 		{
-			Module1.lgLcdDisconnect(num);
+			Module1.lgLcdDisconnect(connection);
 			*(int*)((long)c + 124L) = -1;
 		}
 	}
@@ -822,10 +821,10 @@ internal partial class Module1
 	internal unsafe static void SetAsForeground(CLCDOutput* c, int bSetAsForeground)
 	{
 		*(int*)((long)c + 148L) = bSetAsForeground;
-		int num = *(int*)((long)c + 128L);
-		if (-1 != num)
+		int device = *(int*)((long)c + 128L);
+		if (-1 != device)
 		{
-			Module1.lgLcdSetAsLCDForegroundApp(num, bSetAsForeground);
+			Module1.lgLcdSetAsLCDForegroundApp(device, bSetAsForeground);
 		}
 	}
 
@@ -855,34 +854,25 @@ internal partial class Module1
 	{
 		// The position is clamped to the range at 52..56. With a range of 0..100, an input of 150
 		// becomes 100 and -5 becomes 0. If min is above max, min wins.
-		float num = (float)(*(int*)((long)c + 56L));
-		float num2;
-		if (fPos < num)
+		float max = (float)(*(int*)((long)c + 56L));
+		float clamped;
+		if (fPos < max)
 		{
-			num2 = fPos;
+			clamped = fPos;
 		}
 		else
 		{
-			num2 = num;
+			clamped = max;
 		}
-		float num3 = (float)(*(int*)((long)c + 52L));
+		float min = (float)(*(int*)((long)c + 52L));
 		float result;
-		if (num3 > num2)
+		if (min > clamped)
 		{
-			result = num3;
+			result = min;
 		}
 		else
 		{
-			float num4;
-			if (fPos < num)
-			{
-				num4 = fPos;
-			}
-			else
-			{
-				num4 = num;
-			}
-			result = num4;
+			result = clamped;
 		}
 		*(float*)((long)c + 60L) = result;
 		return result;
@@ -895,16 +885,15 @@ internal partial class Module1
 
 	internal unsafe static void EnableCursor(CLCDProgressBar* c, int bEnable)
 	{
-		int num;
+		CLCDProgressBar.ePROGRESS_STYLE style;
 		if (bEnable == 0)
 		{
-			num = 0;
+			style = CLCDProgressBar.ePROGRESS_STYLE.STYLE_FILLED;
 		}
 		else
 		{
-			num = 1;
+			style = CLCDProgressBar.ePROGRESS_STYLE.STYLE_CURSOR;
 		}
-		CLCDProgressBar.ePROGRESS_STYLE style = (CLCDProgressBar.ePROGRESS_STYLE)num;
 		*(int*)((long)c + 64L) = (int)style;
 	}
 
@@ -922,11 +911,11 @@ internal partial class Module1
 
 	internal unsafe static int Scale(CLCDProgressBar* c, int nFromMin, int nFromMax, int nToMin, int nToMax, int nFromValue)
 	{
-		float num = (float)nFromMin;
-		float num2 = (float)nToMin;
+		float fromMin = (float)nFromMin;
+		float toMin = (float)nToMin;
 		// The cast truncates toward zero. Scaling 33 from 0..100 to 0..160 gives 52.8, which
 		// becomes 52.
-		return (int)((float)(((float)nFromValue - num) / ((float)nFromMax - num)) * (float)((float)nToMax - num2) + num2);
+		return (int)((float)(((float)nFromValue - fromMin) / ((float)nFromMax - fromMin)) * (float)((float)nToMax - toMin) + toMin);
 	}
 
 	internal unsafe static int Initialize(CLCDScrollingText* c)
@@ -1001,9 +990,9 @@ internal partial class Module1
 		*(int*)((long)c + 84L) = 0;
 		*(int*)((long)c + 88L) = 0;
 		*(float*)((long)c + 148L) = 0f;
-		void* ptr = Module1.GetStockObject(17);
-		*(int*)((long)c + 140L) = (int)ptr;
-		if (0L != (long)ptr)
+		void* font = Module1.GetStockObject(17);
+		*(int*)((long)c + 140L) = (int)font;
+		if (font != null)
 		{
 			Module1.SetFontPointSize(c, 8);
 		}
@@ -1020,22 +1009,13 @@ internal partial class Module1
 		*(int*)((long)c + 84L) = 1;
 		// All text boxes are rebuilt from the string stored at 92.
 		Module1.RemoveAllText(c);
-		std.wstring* ptr = (std.wstring*)((long)c + 92L);
-		char* ptr2 = (char*)ptr;
-		int num;
-		if (8u > (uint)(*(int*)((long)ptr + 20L)))
+		std.wstring* s = (std.wstring*)((long)c + 92L);
+		char* chars = (char*)s;
+		if (8u <= (uint)(*(int*)((long)s + 20L)))
 		{
-			num = 0;
+			chars = *(char**)s;
 		}
-		else
-		{
-			num = 1;
-		}
-		if ((byte)num != 0)
-		{
-			ptr2 = *(char**)ptr;
-		}
-		Module1.AddText(c, ptr2);
+		Module1.AddText(c, chars);
 	}
 
 	internal unsafe static void Show(CLCDStreamingText* c, int bShow)
@@ -1045,10 +1025,10 @@ internal partial class Module1
 
 	internal unsafe static void SetFont(CLCDStreamingText* c, tagLOGFONTW* lf)
 	{
-		uint num = (uint)(*(int*)((long)c + 140L));
-		if (0U != num)
+		uint font = (uint)(*(int*)((long)c + 140L));
+		if (0U != font)
 		{
-			Module1.DeleteObject((void*)num);
+			Module1.DeleteObject((void*)font);
 			*(int*)((long)c + 140L) = 0;
 		}
 		*(int*)((long)c + 140L) = (int)Module1.CreateFontIndirectW(lf);
@@ -1097,47 +1077,47 @@ internal partial class Module1
 		else
 		{
 			// State 0 waits for the start delay; state 1 scrolls. No other state is handled.
-			int num = *(int*)((long)c + 80L);
-			if (num != 0)
+			int state = *(int*)((long)c + 80L);
+			if (state != 0)
 			{
-				if (num == 1)
+				if (state == 1)
 				{
 					// Pixels to move this frame are speed times elapsed ms over 1000. At speed 30
 					// and 100 ms elapsed that is 3.0 pixels.
-					float num2 = (float)((float)(uint)(*(int*)((long)c + 68L) * *(int*)((long)c + 60L)) / 1000.0);
+					float pixels = (float)((float)(uint)(*(int*)((long)c + 68L) * *(int*)((long)c + 60L)) / 1000.0);
 					*(int*)((long)c + 76L) = (int)Module1.GetTickCount();
 					// Scrolling happens only while the count at 56 is above one.
 					if ((uint)(*(int*)((long)c + 56L)) > 1U)
 					{
 						// The fraction left from earlier frames is added in. Nothing moves until
 						// the total reaches the step size at 72, which defaults to 7 pixels.
-						float num3 = *(float*)((long)c + 148L) + num2;
-						float num4 = (float)(uint)(*(int*)((long)c + 72L));
-						float num5;
-						if (num3 >= num4)
+						float distance = *(float*)((long)c + 148L) + pixels;
+						float step = (float)(uint)(*(int*)((long)c + 72L));
+						float carry;
+						if (distance >= step)
 						{
 							// Only the fractional part is carried once a step is reached. A carry
 							// of 5.5 plus 3.0 gives 8.5, so the text shifts by 8 and 0.5 is kept.
-							num5 = num3 - (float)(int)num3;
+							carry = distance - (float)(int)distance;
 						}
 						else
 						{
-							num5 = num3;
+							carry = distance;
 						}
-						*(float*)((long)c + 148L) = num5;
-						if (num3 < 0f)
+						*(float*)((long)c + 148L) = carry;
+						if (distance < 0f)
 						{
-							num3 = 0f;
+							distance = 0f;
 						}
-						if (num5 < 0f)
+						if (carry < 0f)
 						{
 							*(float*)((long)c + 148L) = 0f;
 						}
 						// The origin shift uses the whole accumulated distance, not a multiple of
 						// the step size.
-						if (num3 >= num4)
+						if (distance >= step)
 						{
-							Module1.ApplyOrigins(c, -(int)num3);
+							Module1.ApplyOrigins(c, -(int)distance);
 						}
 					}
 				}
@@ -1154,10 +1134,10 @@ internal partial class Module1
 
 	internal unsafe static void SetFont(CLCDText* c, tagLOGFONTW* lf)
 	{
-		uint num = (uint)(*(int*)((long)c + 76L));
-		if (0U != num)
+		uint font = (uint)(*(int*)((long)c + 76L));
+		if (0U != font)
 		{
-			Module1.DeleteObject((void*)num);
+			Module1.DeleteObject((void*)font);
 			*(int*)((long)c + 76L) = 0;
 		}
 		*(int*)((long)c + 76L) = (int)Module1.CreateFontIndirectW(lf);
@@ -1180,24 +1160,15 @@ internal partial class Module1
 
 	internal unsafe static char* GetText(CLCDText* c)
 	{
-		std.wstring* ptr = (std.wstring*)((long)c + 52L);
-		char* ptr2 = (char*)ptr;
-		int num;
+		std.wstring* s = (std.wstring*)((long)c + 52L);
+		char* chars = (char*)s;
 		// A capacity below 8 means the characters sit in the object's own buffer. Otherwise the
 		// first field points to heap storage. GetText, CStr and _US all depend on this layout.
-		if (8u > (uint)(*(int*)((long)ptr + 20L)))
+		if (8u <= (uint)(*(int*)((long)s + 20L)))
 		{
-			num = 0;
+			chars = *(char**)s;
 		}
-		else
-		{
-			num = 1;
-		}
-		if ((byte)num != 0)
-		{
-			ptr2 = *(char**)ptr;
-		}
-		return ptr2;
+		return chars;
 	}
 
 	internal unsafe static void SetWordWrap(CLCDText* c, int bEnable)
@@ -1256,22 +1227,13 @@ internal partial class Module1
 
 	internal unsafe static char* CStr(Utils.WString* c)
 	{
-		std.wstring* ptr = (std.wstring*)((long)c + 4L);
-		char* ptr2 = (char*)ptr;
-		int num;
-		if (8u > (uint)(*(int*)((long)ptr + 20L)))
+		std.wstring* s = (std.wstring*)((long)c + 4L);
+		char* chars = (char*)s;
+		if (8u <= (uint)(*(int*)((long)s + 20L)))
 		{
-			num = 0;
+			chars = *(char**)s;
 		}
-		else
-		{
-			num = 1;
-		}
-		if ((byte)num != 0)
-		{
-			ptr2 = *(char**)ptr;
-		}
-		return ptr2;
+		return chars;
 	}
 
 	internal unsafe static SShip* GetShip(CX3Data* c)
@@ -1390,23 +1352,14 @@ internal partial class Module1
 
 	internal unsafe static sbyte* CStr(CyString* c)
 	{
-		sbyte* ptr = (sbyte*)c;
-		int num;
+		sbyte* chars = (sbyte*)c;
 		// The narrow string uses the same layout, but its inline buffer holds 16 bytes, so the
 		// threshold here is 16.
-		if (16u > (uint)(*(int*)((long)c + 20L)))
+		if (16u <= (uint)(*(int*)((long)c + 20L)))
 		{
-			num = 0;
+			chars = *(sbyte**)c;
 		}
-		else
-		{
-			num = 1;
-		}
-		if ((byte)num != 0)
-		{
-			ptr = *(sbyte**)c;
-		}
-		return ptr;
+		return chars;
 	}
 
 	internal unsafe static uint Length(CyString* c)
@@ -1464,35 +1417,26 @@ internal partial class Module1
 
 	internal unsafe static CyString* RemoveFirstSpaces(CyString* c)
 	{
-		uint num = 0U;
+		uint count = 0U;
 		// Stops at the first non-space. For an all-space string the terminator ends the loop and
 		// the whole string is erased. Tabs are not treated as spaces.
-		while (Module1.CStr(c)[num] == 32)
+		while (Module1.CStr(c)[count] == 32)
 		{
-			num += 1U;
+			count += 1U;
 		}
-		Module1.Erase((std.@string*)c, 0U, num);
+		Module1.Erase((std.@string*)c, 0U, count);
 		return c;
 	}
 
 	internal unsafe static string _US(Utils.WString* str)
 	{
-		std.wstring* ptr = (std.wstring*)((long)str + 4L);
-		char* ptr2 = (char*)ptr;
-		int num;
-		if (8U > (uint)(*(int*)((long)ptr + 20L)))
+		std.wstring* s = (std.wstring*)((long)str + 4L);
+		char* chars = (char*)s;
+		if (8U <= (uint)(*(int*)((long)s + 20L)))
 		{
-			num = 0;
+			chars = *(char**)s;
 		}
-		else
-		{
-			num = 1;
-		}
-		if ((byte)num != 0)
-		{
-			ptr2 = *(char**)ptr;
-		}
-		return new string(ptr2);
+		return new string(chars);
 	}
 
 	[STAThread]
@@ -1500,43 +1444,43 @@ internal partial class Module1
 	{
 		Application.EnableVisualStyles();
 		Application.SetCompatibleTextRenderingDefault(false);
-		string text = null;
+		string run = null;
 		string game = null;
 		string extra = null;
 		bool advanced = false;
-		bool flag = false;
-		for (int num = 0; num < args.Length; num++)
+		bool gameArgs = false;
+		for (int i = 0; i < args.Length; i++)
 		{
 			// The option names are matched case-sensitively. After --gameargs, every positional
 			// argument goes into extra instead of filling game or the run path.
-			if (string.Compare(args[num], "--gameargs", false) == 0)
+			if (string.Compare(args[i], "--gameargs", false) == 0)
 			{
-				flag = true;
+				gameArgs = true;
 			}
-			else if (string.Compare(args[num], 0, "--", 0, 2, false) == 0)
+			else if (string.Compare(args[i], 0, "--", 0, 2, false) == 0)
 			{
-				if (string.Compare(args[num], "--advanced", false) == 0)
+				if (string.Compare(args[i], "--advanced", false) == 0)
 				{
 					advanced = true;
 				}
 			}
 			else
 			{
-				if (!flag)
+				if (!gameArgs)
 				{
 					if (game == null)
 					{
-						game = args[num];
+						game = args[i];
 						continue;
 					}
-					if (text == null)
+					if (run == null)
 					{
-						text = args[num];
+						run = args[i];
 						continue;
 					}
 				}
 				// Positional arguments beyond the first two are joined with single spaces.
-				extra = ((extra == null) ? args[num] : (extra + " " + args[num]));
+				extra = ((extra == null) ? args[i] : (extra + " " + args[i]));
 			}
 		}
 		// The fallback takes the raw first argument even when it is an option.
@@ -1544,41 +1488,41 @@ internal partial class Module1
 		{
 			game = args[0];
 		}
-		if (text == null && args.Length >= 2)
+		if (run == null && args.Length >= 2)
 		{
-			text = args[1];
+			run = args[1];
 		}
 		// The saved plugin-manager path is read only when no usable path came from the command
 		// line. A missing value reads as an empty string.
-		if (text == null || text.Length == 0)
+		if (run == null || run.Length == 0)
 		{
 			RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\Welrovo\\PluginManagerSettings");
 			if (registryKey != null)
 			{
-				text = Convert.ToString(registryKey.GetValue("Run"));
+				run = Convert.ToString(registryKey.GetValue("Run"));
 				registryKey.Close();
 			}
 		}
-		GameLauncher.Form1 form = new GameLauncher.Form1(game, extra, text);
+		GameLauncher.Form1 form = new GameLauncher.Form1(game, extra, run);
 		Application.Run(form);
 		// The program is started only after the launcher window closes, only if there is a run
 		// path and only if the form reports Resume.
-		if (!string.IsNullOrEmpty(text) && form.Resume())
+		if (!string.IsNullOrEmpty(run) && form.Resume())
 		{
-			ProcessStartInfo el0 = new ProcessStartInfo(text);
-			FileInfo fileInfo2 = new FileInfo(text);
+			ProcessStartInfo startInfo = new ProcessStartInfo(run);
+			FileInfo fileInfo = new FileInfo(run);
 			// The working directory is set to the executable's own folder, so relative paths in
 			// the started program resolve there.
-			el0.WorkingDirectory = fileInfo2.DirectoryName;
+			startInfo.WorkingDirectory = fileInfo.DirectoryName;
 			if (advanced)
 			{
 				// Only --advanced is passed on. The extra arguments go to the form, not to the
 				// started process.
-				el0.Arguments = "--advanced";
+				startInfo.Arguments = "--advanced";
 			}
-			el0.UseShellExecute = false;
-			el0.WindowStyle = ProcessWindowStyle.Normal;
-			Process.Start(el0);
+			startInfo.UseShellExecute = false;
+			startInfo.WindowStyle = ProcessWindowStyle.Normal;
+			Process.Start(startInfo);
 		}
 		return 0;
 	}
@@ -1586,19 +1530,19 @@ internal partial class Module1
 	internal unsafe static void ExpandArray(CLcdCustomScreen* c)
 	{
 		*(int*)((long)c + 8L) = *(int*)((long)c + 8L) + 5;
-		int num = *(int*)((long)c + 8L);
-		*(int*)((long)c + 12L) = (int)Module1.realloc((void*)(*(int*)((long)c + 12L)), (uint)(num << 2));
+		int size = *(int*)((long)c + 8L);
+		*(int*)((long)c + 12L) = (int)Module1.realloc((void*)(*(int*)((long)c + 12L)), (uint)(size << 2));
 	}
 
 	internal unsafe static void SetText(CLcdCustomScreen* c, Utils.WString* v, uint pos)
 	{
-		Utils.WStringList* ptr = (Utils.WStringList*)((long)c + 24L);
-		uint num = Module1.Count(ptr);
+		Utils.WStringList* texts = (Utils.WStringList*)((long)c + 24L);
+		uint count = Module1.Count(texts);
 		// A position past the end is ignored.
-		if (pos < num)
+		if (pos < count)
 		{
-			Utils.WStringNode* ptr2 = Module1.GetNode(ptr, pos);
-			Module1.Assign((Utils.WString*)((long)ptr2 + 28L), v);
+			Utils.WStringNode* node = Module1.GetNode(texts, pos);
+			Module1.Assign((Utils.WString*)((long)node + 28L), v);
 		}
 	}
 
@@ -1608,22 +1552,22 @@ internal partial class Module1
 		Module1.RemovePage((CEzLcd*)(uint)(*(int*)((long)c + 28L)), *(int*)((long)c + 32L));
 		Module1.Clear((Utils.WStringList*)((long)c + 20L));
 		Module1.Clear((Utils.WStringList*)((long)c + 24L));
-		SMoveObject* ptr = (SMoveObject*)(uint)(*(int*)((long)c + 36L));
-		while (ptr != null)
+		SMoveObject* move = (SMoveObject*)(uint)(*(int*)((long)c + 36L));
+		while (move != null)
 		{
 			// The next link is read before the node is freed, since it cannot be read afterwards.
 			// Pointers are 32-bit fields, so each is read as an int.
-			SMoveObject* ptr2 = (SMoveObject*)(uint)(*(int*)ptr);
-			Module1.delete((void*)ptr, 36U);
-			ptr = ptr2;
+			SMoveObject* nextMove = (SMoveObject*)(uint)(*(int*)move);
+			Module1.delete((void*)move, 36U);
+			move = nextMove;
 		}
-		SText* ptr3 = (SText*)(uint)(*(int*)((long)c + 44L));
-		while (ptr3 != null)
+		SText* text = (SText*)(uint)(*(int*)((long)c + 44L));
+		while (text != null)
 		{
-			SText* ptr4 = (SText*)(uint)(*(int*)ptr3);
-			Module1.Destroy((Utils.WString*)((long)ptr3 + 8L));
-			Module1.delete((void*)ptr3, 36U);
-			ptr3 = ptr4;
+			SText* nextText = (SText*)(uint)(*(int*)text);
+			Module1.Destroy((Utils.WString*)((long)text + 8L));
+			Module1.delete((void*)text, 36U);
+			text = nextText;
 		}
 		*(int*)((long)c + 40L) = 0;
 		*(int*)((long)c + 36L) = 0;
@@ -1746,13 +1690,13 @@ internal partial class Module1
 		}
 		if (Module1.ButtonTriggered(*(CEzLcd**)((long)c + 4L), 1) != 0)
 		{
-			int num = *(int*)((long)c + 204L);
-			if (num == 2)
+			int mode = *(int*)((long)c + 204L);
+			if (mode == 2)
 			{
 				*(int*)((long)c + 204L) = 3;
 				return;
 			}
-			*(int*)((long)c + 204L) = ((num == 3) ? 6 : 2);
+			*(int*)((long)c + 204L) = ((mode == 3) ? 6 : 2);
 			return;
 		}
 		else if (Module1.ButtonTriggered(*(CEzLcd**)((long)c + 4L), 2) != 0)
@@ -1777,15 +1721,15 @@ internal partial class Module1
 		else if (Module1.ButtonTriggered(*(CEzLcd**)((long)c + 4L), 3) != 0)
 		{
 			// The list count here decides how many pages button 3 can reach.
-			Utils.WStringList* ptr = (Utils.WStringList*)((long)(*(int*)((long)c + 228L)) + 1400L);
+			Utils.WStringList* list = (Utils.WStringList*)((long)(*(int*)((long)c + 228L)) + 1400L);
 			if (*(int*)((long)c + 204L) == 5)
 			{
 				*(int*)((long)c + 208L) = *(int*)((long)c + 208L) + 1;
 				// Each list page shows four entries, so the last page index is (count - 1) / 4. A
 				// count of 9 gives pages 0 to 2. An empty list wraps to -1, which divides to 0, so
 				// page 0 is still used.
-				int num2 = (int)(Module1.Count(ptr) - 1U) / 4;
-				if (*(int*)((long)c + 208L) > num2)
+				int lastPage = (int)(Module1.Count(list) - 1U) / 4;
+				if (*(int*)((long)c + 208L) > lastPage)
 				{
 					*(int*)((long)c + 208L) = 0;
 				}

@@ -31,8 +31,8 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void RemovePage(CEzLcd* c, int iPageNumber)
 	{
-		int num = *(int*)((long)c + 724L);
-		if (iPageNumber < 0 || iPageNumber >= num)
+		int count = *(int*)((long)c + 724L);
+		if (iPageNumber < 0 || iPageNumber >= count)
 		{
 			return;
 		}
@@ -44,14 +44,14 @@ internal partial class Module1
 		Module1.delete((void*)(uint)(*(int*)((long)page + 52L)));
 		Module1.Shutdown((CLCDManager*)page);
 		int* pages = (int*)(uint)(*(int*)((long)c + 712L));
-		for (int j = iPageNumber; j < num - 1; j++)
+		for (int j = iPageNumber; j < count - 1; j++)
 		{
 			pages[j] = pages[j + 1];
 		}
-		*(int*)((long)c + 724L) = num - 1;
+		*(int*)((long)c + 724L) = count - 1;
 		if (*(int*)((long)c + 708L) == (int)page)
 		{
-			*(int*)((long)c + 708L) = (num > 1) ? pages[0] : 0;
+			*(int*)((long)c + 708L) = (count > 1) ? pages[0] : 0;
 		}
 		if (*(int*)((long)c + 532L + 108L) == (int)page)
 		{
@@ -121,22 +121,22 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* AddText(CEzLcdPage* c, LGObjectType type, LGTextSize size, int iAlignment, int iMaxLengthPixels, int iNumberOfLines)
 	{
-		int num = (size == LGTextSize.LG_BIG) ? 12 : ((size == LGTextSize.LG_MEDIUM) ? 8 : 7);
-		int iHeight = iNumberOfLines * (num * 4 / 3 + 1);
+		int pointSize = (size == LGTextSize.LG_BIG) ? 12 : ((size == LGTextSize.LG_MEDIUM) ? 8 : 7);
+		int iHeight = iNumberOfLines * (pointSize * 4 / 3 + 1);
 		if (type == LGObjectType.LG_SCROLLING_TEXT)
 		{
-			CLCDStreamingText* ptr = (CLCDStreamingText*)Module1.@new(152U);
-			Module1.Initialize(ptr);
-			Module1.SetFontPointSize(ptr, num);
-			Module1.SetAlignment(ptr, iAlignment);
-			return Module1.AddObject(c, (CLCDBase*)ptr, type, iMaxLengthPixels, iHeight);
+			CLCDStreamingText* streamingText = (CLCDStreamingText*)Module1.@new(152U);
+			Module1.Initialize(streamingText);
+			Module1.SetFontPointSize(streamingText, pointSize);
+			Module1.SetAlignment(streamingText, iAlignment);
+			return Module1.AddObject(c, (CLCDBase*)streamingText, type, iMaxLengthPixels, iHeight);
 		}
-		CLCDText* ptr2 = (CLCDText*)Module1.@new(136U);
-		Module1.Initialize(ptr2);
-		Module1.SetFontPointSize(ptr2, num);
-		Module1.SetAlignment(ptr2, iAlignment);
-		Module1.SetWordWrap(ptr2, (iNumberOfLines > 1) ? 1 : 0);
-		return Module1.AddObject(c, (CLCDBase*)ptr2, LGObjectType.LG_STATIC_TEXT, iMaxLengthPixels, iHeight);
+		CLCDText* text = (CLCDText*)Module1.@new(136U);
+		Module1.Initialize(text);
+		Module1.SetFontPointSize(text, pointSize);
+		Module1.SetAlignment(text, iAlignment);
+		Module1.SetWordWrap(text, (iNumberOfLines > 1) ? 1 : 0);
+		return Module1.AddObject(c, (CLCDBase*)text, LGObjectType.LG_STATIC_TEXT, iMaxLengthPixels, iHeight);
 	}
 
 	internal unsafe static int SetText(CEzLcdPage* c, void* hHandle, char* pText)
@@ -181,9 +181,9 @@ internal partial class Module1
 
 	internal unsafe static void* AddIcon(CEzLcdPage* c, HICON__* hIcon, int iSizeX, int iSizeY)
 	{
-		CLCDIcon* ptr = (CLCDIcon*)Module1.@new(64U);
-		Module1.SetIcon(ptr, hIcon, iSizeX, iSizeY);
-		return Module1.AddObject(c, (CLCDBase*)ptr, LGObjectType.LG_ICON, iSizeX, iSizeY);
+		CLCDIcon* icon = (CLCDIcon*)Module1.@new(64U);
+		Module1.SetIcon(icon, hIcon, iSizeX, iSizeY);
+		return Module1.AddObject(c, (CLCDBase*)icon, LGObjectType.LG_ICON, iSizeX, iSizeY);
 	}
 
 	/// <summary>
@@ -191,11 +191,11 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* AddProgressBar(CEzLcdPage* c, LGProgressBarType type)
 	{
-		CLCDProgressBar* ptr = (CLCDProgressBar*)Module1.@new(76U);
-		Module1.Initialize(ptr);
-		Module1.SetRange(ptr, 0, 100);
-		Module1.SetProgressStyle(ptr, (CLCDProgressBar.ePROGRESS_STYLE)type);
-		return Module1.AddObject(c, (CLCDBase*)ptr, LGObjectType.LG_PROGRESS_BAR, *(int*)((long)c + 112L), 5);
+		CLCDProgressBar* bar = (CLCDProgressBar*)Module1.@new(76U);
+		Module1.Initialize(bar);
+		Module1.SetRange(bar, 0, 100);
+		Module1.SetProgressStyle(bar, (CLCDProgressBar.ePROGRESS_STYLE)type);
+		return Module1.AddObject(c, (CLCDBase*)bar, LGObjectType.LG_PROGRESS_BAR, *(int*)((long)c + 112L), 5);
 	}
 
 	internal unsafe static int SetProgressBarPosition(CEzLcdPage* c, void* hHandle, float fPercentage)
@@ -224,9 +224,9 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* AddBitmap(CEzLcdPage* c)
 	{
-		CLCDBitmap* ptr = (CLCDBitmap*)Module1.@new(60U);
-		Module1.SetROP(ptr, 13369376U);
-		return Module1.AddObject(c, (CLCDBase*)ptr, LGObjectType.LG_BITMAP, *(int*)((long)c + 112L), *(int*)((long)c + 116L));
+		CLCDBitmap* bitmap = (CLCDBitmap*)Module1.@new(60U);
+		Module1.SetROP(bitmap, 13369376U);
+		return Module1.AddObject(c, (CLCDBase*)bitmap, LGObjectType.LG_BITMAP, *(int*)((long)c + 112L), *(int*)((long)c + 116L));
 	}
 
 	internal unsafe static int SetOrigin(CEzLcdPage* c, void* hHandle, int iOriginX, int iOriginY)

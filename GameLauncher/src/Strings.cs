@@ -12,12 +12,12 @@ internal partial class Module1
 
 	internal unsafe static uint Count(Utils.WStringList* c)
 	{
-		uint num = 0U;
+		uint count = 0U;
 		for (int* node = (int*)(uint)(*(int*)c); node != null; node = (int*)(uint)(*node))
 		{
-			num += 1U;
+			count += 1U;
 		}
-		return num;
+		return count;
 	}
 
 	internal unsafe static Utils.WStringNode* GetNode(Utils.WStringList* c, uint pos)
