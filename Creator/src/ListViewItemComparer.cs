@@ -21,14 +21,14 @@ class ListViewItemComparer : IComparer {
 	/// string comparison.
 	/// </summary>
 	public virtual int Compare(object x, object y) {
-		int num;
+		int result;
 		if (!reverse) {
-			num = string.Compare(((System.Windows.Forms.ListViewItem)x).SubItems[col].Text, ((System.Windows.Forms.ListViewItem)y).SubItems[col].Text);
+			result = string.Compare(((System.Windows.Forms.ListViewItem)x).SubItems[col].Text, ((System.Windows.Forms.ListViewItem)y).SubItems[col].Text);
 		}
 		else {
-			num = string.Compare(((System.Windows.Forms.ListViewItem)y).SubItems[col].Text, ((System.Windows.Forms.ListViewItem)x).SubItems[col].Text);
+			result = string.Compare(((System.Windows.Forms.ListViewItem)y).SubItems[col].Text, ((System.Windows.Forms.ListViewItem)x).SubItems[col].Text);
 		}
 
-		return num;
+		return result;
 	}
 }

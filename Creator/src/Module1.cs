@@ -36,10 +36,10 @@ partial class Module1 {
 						}
 					}
 					else {
-						using (System.IO.StreamWriter stream2 = System.IO.File.CreateText(tempPath + "\\creator_load.dat")) {
+						using (System.IO.StreamWriter stream = System.IO.File.CreateText(tempPath + "\\creator_load.dat")) {
 							int i = 0;
 							while (i < args.Length) {
-								stream2.WriteLine("File: " + args[i]);
+								stream.WriteLine("File: " + args[i]);
 								i++;
 							}
 						}

@@ -33,11 +33,11 @@ internal static class Program
 				}
 				else
 				{
-					using (StreamWriter streamWriter2 = File.CreateText(tempPath + "\\spkexplorer_load.dat"))
+					using (StreamWriter streamWriter = File.CreateText(tempPath + "\\spkexplorer_load.dat"))
 					{
 						for (int j = 0; j < args.Length; j++)
 						{
-							streamWriter2.WriteLine("File: " + args[j]);
+							streamWriter.WriteLine("File: " + args[j]);
 						}
 					}
 				}

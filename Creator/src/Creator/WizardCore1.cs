@@ -20,19 +20,19 @@ namespace Creator
 
         public unsafe WizardCore1(Form Wizard, CBaseFile* package)
         {
-            bool flag = false;
+            bool initialized = false;
             try
             {
                 this.InitializeComponent();
                 this.m_wizard = Wizard;
                 this.m_pPackage = package;
-                flag = true;
+                initialized = true;
             }
             finally
             {
                 // If setup threw, dispose the half-built control before the exception leaves the
                 // constructor.
-                if (!flag)
+                if (!initialized)
                 {
                     base.Dispose(true);
                 }
@@ -67,7 +67,7 @@ namespace Creator
         {
             Container container = this.components;
             if (container != null)
-                ((IDisposable)container).Dispose();
+                container.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -77,9 +77,9 @@ namespace Creator
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
                 try
                 {
                     this.DisposeComponents();
