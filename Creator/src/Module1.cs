@@ -12,8 +12,7 @@ partial class Module1 {
 		try {
 			// When the arguments pass this check no mutex is created, so the single-instance test
 			// is skipped and a new window always opens.
-			bool checkCommandLine = Creator.Form1.CheckCommandArguments(args);
-			if (checkCommandLine) {
+			if (Creator.Form1.CheckCommandArguments(args)) {
 				mutex = null;
 			}
 			else {
