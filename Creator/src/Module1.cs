@@ -76,9 +76,7 @@ partial class Module1 {
 	}
 
 	internal static string GetVersionString() => GetVersionString(1.51f, 0);
-}
 
-partial class Module1 {
 	/// <summary>
 	/// The version with two decimals, "1.51" for 1.51; a nonzero beta number follows it.
 	/// </summary>
