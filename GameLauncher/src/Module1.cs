@@ -1741,10 +1741,7 @@ internal partial class Module1
 			*(int*)((long)c + 204L) = 5;
 		}
 	}
-}
 
-internal partial class Module1
-{
 	[STAThread]
 	private static int Main(string[] args) => main(args);
 }
